@@ -213,7 +213,7 @@ namespace DraraTec
                         // Category is matched by its displayed name, so both the Czech and the
                         // English UI names are accepted; a door category shown under any other
                         // name is skipped.
-                        if (DoorNWindow != null && (DoorNWindow.Category.Name == "Dveře" || DoorNWindow.Category.Name == "Door"))
+                        if (DoorNWindow != null && (DoorNWindow.Category.Name == "Dveře" || DoorNWindow.Category.Name == "Doors"))
                         {
                             string DoorsR = string.Empty;
                             string DoorsL = string.Empty;
