@@ -178,7 +178,7 @@ namespace DraraTec
 
             public ChangePriority GetChangePriority()
             {
-                return ChangePriority.FloorsRoofsStructuralWalls;
+                return ChangePriority.DoorsOpeningsWindows;
             }
 
             public UpdaterId GetUpdaterId()

@@ -172,7 +172,7 @@ namespace Autodesk.Revit.DB
 
     public enum ChangePriority
     {
-        FloorsRoofsStructuralWalls
+        DoorsOpeningsWindows
     }
 
     public class UpdaterData
