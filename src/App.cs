@@ -23,7 +23,7 @@ namespace DraraTec
 
         //Cesta k soubory.
         static string ExecutingAssemblyPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
-        static string ExecutingAssemblyDictionary = Path.GetDirectoryName(ExecutingAssemblyPath);
+        static string ExecutingAssemblyDirectory = Path.GetDirectoryName(ExecutingAssemblyPath);
         
         public Result OnStartup(UIControlledApplication application)
         {
@@ -60,11 +60,11 @@ namespace DraraTec
             p1.SetContextualHelp(new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, "http://www.revit-tools.example/"));
             // The image files must sit next to the assembly; a missing file throws when the image
             // loads and startup fails.
-            p1.Image  = new BitmapImage(new Uri(ExecutingAssemblyDictionary + "\\MisaToCZPopisVZT1.png"));
+            p1.Image  = new BitmapImage(new Uri(ExecutingAssemblyDirectory + "\\MisaToCZPopisVZT1.png"));
 
             PushButtonData p2 = new PushButtonData("pBD2", "Otočit popisku", ExecutingAssemblyPath, "DraraTec.Command");
             p2.SetContextualHelp(new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, "http://www.revit-tools.example/"));
-            p2.Image = new BitmapImage(new Uri(ExecutingAssemblyDictionary + "\\MisaToCZPopisVZT2.png"));
+            p2.Image = new BitmapImage(new Uri(ExecutingAssemblyDirectory + "\\MisaToCZPopisVZT2.png"));
 
             // Stacked items return a list, so this cast yields null; the result is not used.
             PushButton btn2 = ripaBP.AddStackedItems(p1, p2) as PushButton;
@@ -77,35 +77,35 @@ namespace DraraTec
 
             PushButtonData p10 = new PushButtonData("pBD10", "Uložit", ExecutingAssemblyPath, "DraraTec.Command");
             p10.SetContextualHelp(new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, "http://www.revit-tools.example/"));
-            p10.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDictionary + "\\MisaToCZ25Save.png"));
+            p10.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDirectory + "\\MisaToCZ25Save.png"));
 
             PushButtonData p11 = new PushButtonData("pBD11", "Uložit jako", ExecutingAssemblyPath, "DraraTec.Command");
             p11.SetContextualHelp(new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, "http://www.revit-tools.example/"));
-            p11.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDictionary + "\\MisaToCZ27SaveAs.png"));
+            p11.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDirectory + "\\MisaToCZ27SaveAs.png"));
 
             PushButtonData p12 = new PushButtonData("pBD12", "Sync", ExecutingAssemblyPath, "DraraTec.Command");
             p12.SetContextualHelp(new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, "http://www.revit-tools.example/"));
-            p12.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDictionary + "\\MisaToCZ40Synchronization.png"));
+            p12.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDirectory + "\\MisaToCZ40Synchronization.png"));
 
             PushButtonData p13 = new PushButtonData("pBD13", "Tisk", ExecutingAssemblyPath, "DraraTec.Command");
             p13.SetContextualHelp(new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, "http://www.revit-tools.example/"));
-            p13.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDictionary + "\\MisaToCZ42Print.png"));
+            p13.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDirectory + "\\MisaToCZ42Print.png"));
 
             PushButtonData p14 = new PushButtonData("pBD14", "Kopírovat ve výkazu", ExecutingAssemblyPath, "DraraTec.Command");
             p14.SetContextualHelp(new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, "http://www.revit-tools.example/"));
-            p14.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDictionary + "\\MisaToCZ50Schedule2SharedPrm.png"));
+            p14.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDirectory + "\\MisaToCZ50Schedule2SharedPrm.png"));
 
             PushButtonData p15 = new PushButtonData("pBD15", "Sloučit ve výkazu", ExecutingAssemblyPath, "DraraTec.Command");
             p15.SetContextualHelp(new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, "http://www.revit-tools.example/"));
-            p15.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDictionary + "\\MisaToCZ55concatenate.png"));
+            p15.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDirectory + "\\MisaToCZ55concatenate.png"));
 
             PushButtonData p16 = new PushButtonData("pBD16", "Čisti", ExecutingAssemblyPath, "DraraTec.Command");
             p16.SetContextualHelp(new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, "http://www.revit-tools.example/"));
-            p16.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDictionary + "\\MisaToCZ60Cleaner.png"));
+            p16.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDirectory + "\\MisaToCZ60Cleaner.png"));
 
             PushButtonData p17 = new PushButtonData("pBD17", "Kóty: Vypnuto", ExecutingAssemblyPath, "DraraTec.Command");
             p17.SetContextualHelp(new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, "http://www.revit-tools.example/"));
-            p17.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDictionary + "\\MisaToCZVyskaVyp.png"));
+            p17.LargeImage = new BitmapImage(new Uri(ExecutingAssemblyDirectory + "\\MisaToCZVyskaVyp.png"));
 
             PushButton btnA1 = ripaBN.AddItem(p10) as PushButton;
             PushButton btnA2 = ripaBN.AddItem(p11) as PushButton;
