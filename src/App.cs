@@ -66,8 +66,7 @@ namespace DraraTec
             p2.SetContextualHelp(new Autodesk.Revit.UI.ContextualHelp(Autodesk.Revit.UI.ContextualHelpType.Url, "http://www.revit-tools.example/"));
             p2.Image = new BitmapImage(new Uri(ExecutingAssemblyDirectory + "\\MisaToCZPopisVZT2.png"));
 
-            // Stacked items return a list, so this cast yields null; the result is not used.
-            PushButton btn2 = ripaBP.AddStackedItems(p1, p2) as PushButton;
+            ripaBP.AddStackedItems(p1, p2);
 
 
             // Disabling the whole panel greys out every button on it, so the command behind them
