@@ -204,11 +204,10 @@ namespace DraraTec
                 {
                     try
                     {
-                        // A non-family element makes this null and the next line throws; the empty
-                        // catch below swallows that, so such ids are just skipped, as is any
+                        // A non-family element makes this null and the check below skips it; the
+                        // empty catch below swallows any failure, so ids are also skipped for any
                         // element whose label parameter is missing.
                         FamilyInstance DoorNWindow = doc.GetElement(id) as FamilyInstance;
-                        Type t = DoorNWindow.GetType();
                         // Category is matched by its displayed name, so both the Czech and the
                         // English UI names are accepted; a door category shown under any other
                         // name is skipped.
